@@ -1,0 +1,29 @@
+using MelveDex.Engine.Domain;
+using MelveDex.Engine.Domain.EFT;
+using MelveDex.Engine.Domain.ExternalAccessoryManagement;
+
+namespace MelveDex.Engine.Plugin.AdyenCom.Switch
+{
+    public class EAManagementSwitch : IEAManagement
+    {
+        public EAManagementSwitch(IDAL dal, ISettingsService settingsService)
+        {
+            DAL = dal;
+            SettingsService = settingsService;
+        }
+
+        internal IDAL DAL { get; }
+
+        public ISettingsService SettingsService { get; }
+
+        public bool ValidateSettings()
+        {
+            return DAL.ValidateSettingsAsync(SettingsService);
+        }
+
+        public virtual IEFT GetEFT()
+        {
+            return new EFTSwitch(this);
+        }
+    }
+}
