@@ -20,7 +20,7 @@ namespace TerminalApi
             Thread.Sleep(Timeout.Infinite);
         }
 
-        public static HttpListener Start(string prefix)
+        public static void Start(string prefix)
         {
             var listener = new HttpListener();
             listener.Prefixes.Add(prefix);
@@ -32,7 +32,6 @@ namespace TerminalApi
                     Answer(listener.GetContext());
                 }
             });
-            return listener;
         }
 
         private static void Answer(HttpListenerContext context)
