@@ -119,7 +119,7 @@ namespace MelveDex.Engine.Plugin.AdyenCom.Cloud
             Logger.Log(LoggingLevel.Diagnostic, message);
         }
 
-        public override bool ValidateSettingsAsync(ISettingsService settingsService)
+        public override bool ValidateSettings(ISettingsService settingsService)
         {
             // Only the API key is checked, and a failure throws instead of returning false.
             if (string.IsNullOrEmpty(settingsService.GetValueString(SettingType.Password)))

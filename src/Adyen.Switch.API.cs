@@ -11,7 +11,7 @@ namespace MelveDex.Engine.Plugin.AdyenCom.Switch
         Task<SaleToPOIResponse> ProcessTransactionAsync(SaleToPOIRequest requestData);
         Task<string> ProcessTransactionRawAsync(SaleToPOIRequest requestData);
         void OnLogReceived(string message);
-        bool ValidateSettingsAsync(ISettingsService settingsService);
+        bool ValidateSettings(ISettingsService settingsService);
     }
 
     public abstract class DALSwitch : IDAL
@@ -22,6 +22,6 @@ namespace MelveDex.Engine.Plugin.AdyenCom.Switch
         public abstract Task<SaleToPOIResponse> ProcessTransactionAsync(SaleToPOIRequest requestData);
         public abstract Task<string> ProcessTransactionRawAsync(SaleToPOIRequest requestData);
         public abstract void OnLogReceived(string message);
-        public abstract bool ValidateSettingsAsync(ISettingsService settingsService);
+        public abstract bool ValidateSettings(ISettingsService settingsService);
     }
 }

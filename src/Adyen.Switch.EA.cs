@@ -18,7 +18,7 @@ namespace MelveDex.Engine.Plugin.AdyenCom.Switch
 
         public bool ValidateSettings()
         {
-            return DAL.ValidateSettingsAsync(SettingsService);
+            return DAL.ValidateSettings(SettingsService);
         }
 
         public virtual IEFT GetEFT()
