@@ -4,7 +4,7 @@ using MelveDex.Engine.Domain.ExternalAccessoryManagement;
 
 namespace MelveDex.Engine.Plugin.AdyenCom.Switch
 {
-    public class EAManagementSwitch : IEAManagement
+    public abstract class EAManagementSwitch : IEAManagement
     {
         public EAManagementSwitch(IDAL dal, ISettingsService settingsService)
         {
@@ -21,9 +21,6 @@ namespace MelveDex.Engine.Plugin.AdyenCom.Switch
             return DAL.ValidateSettings(SettingsService);
         }
 
-        public virtual IEFT GetEFT()
-        {
-            return new EFTSwitch(this);
-        }
+        public abstract IEFT GetEFT();
     }
 }
